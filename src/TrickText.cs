@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrickText : MonoBehaviour {
+
+	public void Delete()
+	{
+		Destroy(gameObject);
+	}
+}
