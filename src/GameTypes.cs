@@ -52,15 +52,6 @@ public enum ItemState
 	selected
 }
 
-public enum LaunchPhase
-{
-	none,
-	waiting,
-	pressed,
-	prepared,
-	launched
-}
-
 [System.Serializable]
 public enum LevelButtonState
 {
@@ -82,8 +73,6 @@ public enum SandboxGameState
 	playing,
 	ended
 }
-
-public delegate SpringInfo SpringModify(SpringInfo sj);
 
 public enum StickmanState
 {

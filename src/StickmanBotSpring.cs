@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class StickmanBotSpring : MonoBehaviour
 {
-    public StickmanBot stickmanBot;
+    public KillTarget stickmanBot;
     void OnJointBreak2D(Joint2D joint)
     {
         stickmanBot.RemoveSprings();

@@ -89,7 +89,7 @@ public class StickmanLimb : MonoBehaviour
 
         }
 
-        if(StickmanLimbsController.slc && StickmanLimbsController.slc.transform == this.transform.root)
+        if(StickmanLimbsController.slc && StickmanLimbsController.slc.transform.root == this.transform.root)
         {
             StickmanLimbsController.slc.HandleDamage(damage);
         }

@@ -223,6 +223,8 @@ public class StickmanLimbsController : MonoBehaviour
             {"LLEG2",12},
             {"LLEG3",13}
         };
+
+    public enum Limbs { LOWER_SPINE, ROOT_SPINE, UPPER_SPINE, HEAD, RARM1, RARM2, LARM1, LARM2, RLEG1, RLEG2, RLEG3, LLEG1, LLEG2, LLEG3 }
     #region Functions
 
     #region Unity

@@ -1,6 +1,7 @@
 /*
- * Hooks two equip methods into the game's lifecycle: EquipStaticWeapon runs once at Start, and
- * EquipPhysicsWeapon runs on each GameManager.OnJump while enabled.
+ * Puts an instance of weaponPrefab in the stickman's right hand (RARM2): EquipStaticWeapon in the
+ * static stickman's hand once at Start, and EquipPhysicsWeapon in the physics model's hand on each
+ * GameManager.OnJump while enabled.
  */
 using UnityEngine;
 
@@ -25,10 +26,12 @@ public class WeaponManager : MonoBehaviour {
     }
 
     public void EquipPhysicsWeapon() {
-
+        Transform hand = StickmanLimbsController.slc.GetLimb((short)StickmanLimbsController.Limbs.RARM2).transform;
+        Instantiate(weaponPrefab, hand.position, hand.rotation).SetParent(hand);
     }
 
     public void EquipStaticWeapon() {
-
+        Transform hand = StickmanStateMachine.instance.limbs[(short)StickmanLimbsController.Limbs.RARM2].transform;
+        Instantiate(weaponPrefab, hand.position, hand.rotation).SetParent(hand);
     }
 }
