@@ -582,7 +582,7 @@ public static class Scenes
         kgm.maxAttempts = 3;
         var blood = Engine.Prefab(() => Obj("Blood", null, typeof(SpriteRenderer)));
         var blow = Engine.Prefab(() => Obj("HeadBlow", null, typeof(SpriteRenderer)));
-        kgm.targets = new[] { 20f, 26f }.Select((x, i) => Bot("Bot" + i, x, blood.transform, blow.transform)).ToList();
+        kgm.targets = new[] { 18f, 29.5f }.Select((x, i) => Bot("Bot" + i, x, blood.transform, blow.transform)).ToList();
 
         var kgc = UI("KillerGameCanvas", null).AddComponent<KillerGameCanvas>();
         kgc.targetsInfoGroup = Group("Targets", kgc.transform);

@@ -74,6 +74,7 @@ public class OutfitMenu : MonoBehaviour {
 			outfitID = buttonID;
 			outfitButtons[buttonID].SetUnlocked();
 			PlayerPrefs.SetInt("CurrentOutfit", outfitID);
+			OnOutfitSelected();
 			RefreshMoney();
 			SoundManager.instnace.PlaySoundOnce("cash-register", 1, 0.2f);
 			if (OutfitMenu.OnPurchaseOutfit != null)
