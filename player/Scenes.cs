@@ -489,6 +489,7 @@ public static class Scenes
         Body(ball, RigidbodyType2D.Kinematic);
         var b = ball.gameObject.AddComponent<Ball>();
         b.respawnOnRestart = true;
+        b.delay = 1f;
 
         var path = Obj("PathDrawer", null, typeof(LineRenderer)).AddComponent<PathDrawer>();
         path.trackables = new[] { new Trackable { line = path.GetComponent<LineRenderer>() } };

@@ -27,10 +27,18 @@ public abstract class Harness : IDisposable
         Engine.Start(scene);
     }
 
+    // Plays commands; returns what they printed.
     protected string Play(params string[] commands)
     {
+        int from = output.GetStringBuilder().Length;
         foreach (var c in commands) output.Write(Commands.Run(c));
-        return output.ToString();
+        return output.ToString().Substring(from);
+    }
+
+    // Start, then a tap at (x, y) while time is slowed at the launcher.
+    protected string Jump(float x, float y)
+    {
+        return Play("click Start", "wait 2.8", FormattableString.Invariant($"tap {x} {y}"));
     }
 
     protected string Screen() { return Commands.Run("show"); }
