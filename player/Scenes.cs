@@ -543,7 +543,7 @@ public static class Scenes
         manager.challenges = new List<Challenge> {
             new Challenge { text = "Fly for 1 second", type = ChallengeType.airTime, complitionType = ChallengeComplitionType.oneRound, targetValue = 1, reward = 50 },
             new Challenge { text = "Make 3 frontflips in all", type = ChallengeType.frontflip, complitionType = ChallengeComplitionType.allTime, targetValue = 3, reward = 100 },
-            new Challenge { text = "Score 1000 in one round", type = ChallengeType.score, complitionType = ChallengeComplitionType.oneRound, targetValue = 1000, reward = 200 } };
+            new Challenge { text = "Score 3000 in one round", type = ChallengeType.score, complitionType = ChallengeComplitionType.oneRound, targetValue = 3000, reward = 200 } };
     }
 
     static void Tutorial(Game g)

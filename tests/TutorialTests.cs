@@ -15,4 +15,22 @@ public class TutorialTests : Harness
         Play("click End/Menu");
         Assert.Contains("button Canvas/MainMenu/LevelMode\n", Screen());
     }
+
+    // Out of turn: only the step's buttons can be clicked, and a step's event before its turn changes nothing.
+    [Fact]
+    public void TutorialIgnoresOutOfTurnSteps()
+    {
+        Start("Tutorial");
+        Assert.Contains("can't click Tricks", Play("click Tricks"));
+        Assert.Contains("can't click Start", Play("click Start"));
+        Play("click Outfit");
+        Assert.Equal(TutorialState.outfit, TutorialManager.instance.tutorialState);
+        TricksMenu.OnOpen();
+        Assert.Equal(TutorialState.outfit, TutorialManager.instance.tutorialState);
+        Assert.Contains("can't click OutfitMenu/Close", Play("click OutfitMenu/Close"));
+        Play("click Outfit0");
+        Assert.Equal(TutorialState.openTricks, TutorialManager.instance.tutorialState);
+        Assert.Contains("can't click Outfit", Play("click Outfit"));
+        Assert.Equal(0, PlayerPrefs.GetInt("tutorial"));
+    }
 }
