@@ -9,7 +9,9 @@ public class KillerTests : Harness
     {
         Start("KillerMode0", "tutorial=1", "killerLevelReward0=50", "maxKillerLevelID=1");
         Assert.Contains("text KillerGameCanvas/Attempts/Count: 3/3", Screen());
+        Assert.Equal("Sword(Clone)", StickmanStateMachine.instance.limbs[5].transform.GetChild(1).name);
         Jump(15, .5f);
+        Assert.Equal("Sword(Clone)", StickmanLimbsController.slc.limbs[5].transform.GetChild(1).name);
         Assert.Contains("sound: Ouch", Play("wait 8"));
         string screen = Screen();
         Assert.Contains("text KillerGameCanvas/Targets/Count: 1/2", screen);

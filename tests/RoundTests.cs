@@ -15,6 +15,10 @@ public class RoundTests : Harness
         Play("click Start", "wait 2.8");
         Assert.True(Time.timeScale < 1f);
         Play("tap 14 4", "wait 0.5");
+        var path = PathDrawer.instance.trackables[0].line;
+        int points = path.positionCount;
+        Play("wait 0.5");
+        Assert.True(points > 0 && path.positionCount > points);
         Assert.Equal(StickmanState.physicsed, StickmanStateMachine.instance.state);
         Assert.True(RootSpine.velocity.x > 0 && RootSpine.position.y > 2f);
         Assert.Same(RootSpine.transform, CameraFollow.instance.currentTarget);
@@ -91,11 +95,12 @@ public class RoundTests : Harness
     [Fact]
     public void LevelPassVideoPassesTheLevel()
     {
-        Start("menu", "tutorial=1");
+        Start("menu", "tutorial=1", "LevelModeLevel1=2");
         Play("click LevelMode", "click LevelModeMenu/Level0");
         Assert.Contains("ad: video rewardedVideo", Play("click LevelPassVideo"));
         Assert.Contains("text GameStateCanvas/Complete/Title: Level complete!", Screen());
         Assert.Equal(2, PlayerPrefs.GetInt("LevelModeLevel0"));
+        Assert.Equal(2, PlayerPrefs.GetInt("LevelModeLevel1"));
     }
 
     // Job 12: an interstitial after a round, at most every 40 s.
@@ -128,11 +133,12 @@ public class RoundTests : Harness
     [Fact]
     public void PassUnlocksTheNextLevel()
     {
-        Start("menu", "tutorial=1", "LevelModeLevel1=2");
+        Start("menu", "tutorial=1");
         Play("click LevelMode", "click LevelModeMenu/Level0", "click LevelPassVideo");
-        Assert.Equal(2, PlayerPrefs.GetInt("LevelModeLevel1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("LevelModeLevel1"));
         Assert.Contains("scene: LevelMode1", Play("click Complete/Next"));
         Play("click LevelPassVideo");
+        Assert.Equal(2, PlayerPrefs.GetInt("LevelModeLevel1"));
         Assert.DoesNotContain("Complete/Next", Screen());
         Assert.Equal(0, PlayerPrefs.GetInt("LevelModeLevel2"));
     }
