@@ -400,7 +400,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
     }
 
-    public enum KeyCode { None, A, D, Space, Escape }
+    public enum KeyCode { None, A, D }
 
     public static class Input
     {

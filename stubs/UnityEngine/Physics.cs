@@ -54,7 +54,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal Vector2 half { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y)) / 2f; } }
     }
 
@@ -73,10 +73,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
         public Vector2 relativeVelocity;
         public ContactPoint2D[] contacts;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public class Joint2D : Behaviour
@@ -204,7 +202,7 @@ namespace UnityEngine
         {
             Vector2 point = Closest(other, self.center);
             Vector2 normal = ((Vector2)self.center - point).normalized;
-            return new Collision2D { gameObject = other.gameObject, collider = other, relativeVelocity = rel, contacts = new[] { new ContactPoint2D { point = point, normal = normal } } };
+            return new Collision2D { gameObject = other.gameObject, relativeVelocity = rel, contacts = new[] { new ContactPoint2D { point = point, normal = normal } } };
         }
 
         static void Send(Collider2D c, string message, object arg)
