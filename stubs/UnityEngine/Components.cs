@@ -77,7 +77,7 @@ namespace UnityEngine
         }
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal }
 
     // Plays one clip at a time; passing an event's time sends its message to the object's scripts.
     public class Animator : Behaviour
@@ -93,7 +93,6 @@ namespace UnityEngine
         [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 
         public void Play(string stateName)
         {
@@ -106,7 +105,6 @@ namespace UnityEngine
         {
             if (clip == null && state == "" && clips.Count > 0) Play(clips[0].name);
             if (clip == null) return;
-            if (updateMode == AnimatorUpdateMode.UnscaledTime) dt = Time.unscaledDeltaTime;
             dt *= speed;
             float from = clipTime, to = clipTime + dt;
             var current = clip;

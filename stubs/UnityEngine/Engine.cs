@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        const float FrameTime = 1f / 60f;
         internal static List<GameObject> live = new List<GameObject>();
         internal static bool loading, buildingAsset;
         internal static int frameCount;
