@@ -289,7 +289,7 @@ public static class Scenes
         slc.springStates = new[] { "Stretch" }.Concat(tricks.Select(t => t.trickName)).Select((name, n) => new SpringState
         {
             name = name,
-            springs = new[] { new SpringPose { LIMB = 4, spring = new SpringInfo(new SpringJoint2D { connectedBody = slc.limbs[n % 3], distance = .5f + .1f * n, frequency = 5f, dampingRatio = .5f }, slc) } }
+            springs = new[] { new SpringPose { LIMB = 4, spring = new SpringInfo(new SpringJoint2D { connectedBody = slc.limbs[n % 3], distance = .5f + .1f * n, frequency = 5f, dampingRatio = .5f, breakForce = 1000f }, slc) } }
         }).ToList();
         slc.currentSpringState = slc.springStates[0];
         var hands = new[] { 5, 7 };

@@ -58,6 +58,7 @@ public class Ball : MonoBehaviour {
     /// reset.
     /// </summary>
     private void Reinitialize() {
+        StopAllCoroutines();
         rb.isKinematic = true;
         rb.velocity = Vector3.zero;
         rb.angularVelocity = 0;

@@ -251,10 +251,10 @@ public class CanvasManager : MonoBehaviour {
 	public void TryUnlockTrick() {
 		if(selectedInventoryTrick != null && !string.IsNullOrEmpty(selectedInventoryTrick.trickName) && currentShopButton.itemState != ItemState.selected) {
 			Debug.Log("CASE " + selectedInventoryTrick.trickName);
-			TricksMenu.instance.ShowMessage("You should delete excisting trick in inventory slot to set a new one!", new Vector2(0f, -265f), 3f, Color.HSVToRGB(0f, 154f, 189f));
+			TricksMenu.instance.ShowMessage("You should delete excisting trick in inventory slot to set a new one!", new Vector2(0f, -265f), 3f, Color.HSVToRGB(0f, 154f / 255f, 189f / 255f));
 			return;
 		} else if(currentInventoryButton == null) {
-			TricksMenu.instance.ShowMessage("You should choose inventory slot to put a trick there!", new Vector2(0f, -265f), 3f, Color.HSVToRGB(0f, 154f, 189f));
+			TricksMenu.instance.ShowMessage("You should choose inventory slot to put a trick there!", new Vector2(0f, -265f), 3f, Color.HSVToRGB(0f, 154f / 255f, 189f / 255f));
 			return;
 		} else if(currentShopButton) {
 			if(currentShopButton.itemState == ItemState.locked) {

@@ -41,8 +41,8 @@ public class ChallengeCanvas : MonoBehaviour {
         challengeReward.text = _challengeReward + " coins";
 
 
-        // Each call starts its own three-second timer, and none is ever cancelled, so a timer from
-        // an earlier show can raise the banner during a later one.
+        // Each show starts a three-second timer; a later show or switch cancels an earlier one.
+        StopAllCoroutines();
         StartCoroutine(command(() =>
         {
 
@@ -54,6 +54,7 @@ public class ChallengeCanvas : MonoBehaviour {
 
     public void ShowChallengeWindowOnGameEnd(string _challengeText, int _challengeReward)
     {
+        StopAllCoroutines();
         anim.gameObject.SetActive(true);
         anim.Play("challengeDown");
 
@@ -68,6 +69,7 @@ public class ChallengeCanvas : MonoBehaviour {
 
     public void SwitchChallenge(string currentChallengeText, int currentChallengeReward , string _newChallengeText, int _newChallengeReward)
     {
+        StopAllCoroutines();
         anim.gameObject.SetActive(true);
 
         challengeText.text = currentChallengeText;

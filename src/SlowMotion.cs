@@ -85,7 +85,7 @@ public class SlowMotion : MonoBehaviour {
     public void StopSlowmotion() {
         if(slowMotionCoroutine != null) {
             Time.timeScale = 1f;
-            StopCoroutine(slowMotionCoroutine);
+            StopAllCoroutines();
         }
         phase = TimeLerpPhase.none;
     }

@@ -36,7 +36,7 @@ public class SoundManager : MonoBehaviour {
         go.GetComponent<AudioSource>().pitch = pitch;
         go.GetComponent<AudioSource>().PlayOneShot(clip);
         // The extra 0.5 seconds lets the clip finish before its object is destroyed.
-        Destroy(go, clip.length + 0.5f);
+        Destroy(go, clip.length / pitch + 0.5f);
     }
 
     public void PlaySoundOnce(string soundName, float pitch = 1f, float volume = 1f) {
@@ -47,7 +47,7 @@ public class SoundManager : MonoBehaviour {
         go.GetComponent<AudioSource>().pitch = pitch;
         go.GetComponent<AudioSource>().volume = volume;
         go.GetComponent<AudioSource>().PlayOneShot(clip);
-        Destroy(go, clip.length + 0.5f);
+        Destroy(go, clip.length / pitch + 0.5f);
     }
 
     /// <summary>

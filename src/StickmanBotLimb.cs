@@ -83,10 +83,10 @@ public class StickmanBotLimb : MonoBehaviour
 
     internal void TakeFracture(float damage, ContactPoint2D contact)
     {
-        if (StickmanLimbsController.slc && stickmanBot.health>0)
+        if (StickmanLimbsController.slc && stickmanBot && stickmanBot.health>0)
             StickmanLimbsController.slc.PlayOuchSound();
 
-        if(stickmanBot.lastBloodTime + stickmanBot.bloodSpawnDelay <= Time.time)
+        if(stickmanBot && stickmanBot.lastBloodTime + stickmanBot.bloodSpawnDelay <= Time.time)
         {
             stickmanBot.lastBloodTime = Time.time;
             Transform blood = Instantiate(bloodPrefab, contact.point, Quaternion.identity);

@@ -101,12 +101,12 @@ public class SpringInfo
         springJoint.autoConfigureDistance = autoConfigureDistance;
         if (!float.IsNaN(anchor.x) && !float.IsNaN(anchor.y))
             springJoint.anchor = anchor;
-        if (!float.IsInfinity(springJoint.breakForce))
-            springJoint.breakForce = springJoint.breakForce;
+        if (!float.IsInfinity(breakForce))
+            springJoint.breakForce = breakForce;
         else
             springJoint.breakForce = float.MaxValue;
-        if (!float.IsInfinity(springJoint.breakTorque))
-            springJoint.breakTorque = springJoint.breakTorque;
+        if (!float.IsInfinity(breakTorque))
+            springJoint.breakTorque = breakTorque;
         else
             springJoint.breakTorque = float.MaxValue;
         
@@ -476,7 +476,8 @@ public class StickmanLimbsController : MonoBehaviour
 
     public void ModifySpringStateJoints(SpringModify modifier, SpringModify unmodifier, float actionTime = -1f)
     {
-        Debug.Log(GetLimb(currentSpringState.springs[0].LIMB).GetComponents<SpringJoint2D>().Length);
+        if (currentSpringState.springs.Length > 0)
+            Debug.Log(GetLimb(currentSpringState.springs[0].LIMB).GetComponents<SpringJoint2D>().Length);
 
         if (isRunningSpringModify)
             StopCoroutine(springModifyCoroutine);
@@ -512,7 +513,8 @@ public class StickmanLimbsController : MonoBehaviour
         if (runSpringStateID == currentSpringStateID)
             if (lastUnmodifier != null)
                 for (int i = 0; i < currentSpringState.springs.Length; i++)
-                    currentSpringState.springs[i].spring.linkToSpring = lastUnmodifier(currentSpringState.springs[i].spring).ToSpringJoint(GetLimb(currentSpringState.springs[i].LIMB).gameObject, slc);
+                    if (currentSpringState.springs[i].spring.linkToSpring != null)
+                        PasteValuesToSpring(currentSpringState.springs[i].spring.linkToSpring, lastUnmodifier(currentSpringState.springs[i].spring));
 
         isRunningSpringModify = false;
     }
@@ -523,7 +525,9 @@ public class StickmanLimbsController : MonoBehaviour
         {
             SpringJoint2D[] limbSprings = limbs[i].GetComponents<SpringJoint2D>();
             for (int j = 0; j < limbSprings.Length; j++)
-                if (Application.isPlaying)
+                if (System.Array.Exists(grabLimbs, grab => grab.grabConnection == limbSprings[j]))
+                    continue;
+                else if (Application.isPlaying)
                     Destroy(limbSprings[j]);
                 else
                     DestroyImmediate(limbSprings[j]);
@@ -552,7 +556,7 @@ public class StickmanLimbsController : MonoBehaviour
         {
             SpringJoint2D spring = springStates[stateID].springs[i].spring.ToSpringJoint(GetLimb(springStates[stateID].springs[i].LIMB).gameObject, this);
 
-            SpringPose newSpringPose = new SpringPose() { spring = new SpringInfo(spring, this), LIMB = springStates[stateID].springs[i].LIMB };
+            SpringPose newSpringPose = new SpringPose() { spring = new SpringInfo(spring, this) { linkToSpring = spring }, LIMB = springStates[stateID].springs[i].LIMB };
             springs.Add(newSpringPose);
         }
 
@@ -568,7 +572,7 @@ public class StickmanLimbsController : MonoBehaviour
             if(!isInAir)
             return;
 
-        int stateID = 0;
+        int stateID = -1;
 
         for (int i = 0; i < springStates.Count; i++)
             if (springStates[i].name == stateName)
@@ -609,7 +613,7 @@ public class StickmanLimbsController : MonoBehaviour
 
     public static SpringJoint2D CopyToNewSpring(SpringJoint2D springCopy)
     {
-        SpringJoint2D spring = new SpringJoint2D();
+        SpringJoint2D spring = springCopy.gameObject.AddComponent<SpringJoint2D>();
         spring.autoConfigureConnectedAnchor = springCopy.autoConfigureConnectedAnchor;
         spring.autoConfigureDistance = springCopy.autoConfigureDistance;
         if (!float.IsNaN(springCopy.anchor.x) && !float.IsNaN(springCopy.anchor.y))

@@ -49,7 +49,10 @@ public class UnityAdsManager : MonoBehaviour, IInterstitialAdListener {
     }
 
     public void ShowRewardedVideoWithCallback(Action successCallback, Action failCallback) {
-		if (!initialized) return;
+		if (!initialized) {
+			failCallback();
+			return;
+		}
 		successShowCallback = successCallback;
 		failShowCallback = failCallback;
 
@@ -57,6 +60,8 @@ public class UnityAdsManager : MonoBehaviour, IInterstitialAdListener {
 			Advertisement.Show (rewardedVideoPlacementID, new ShowOptions{ resultCallback = HandleAdResult});
 		else if (Advertisement.IsReady (videoPlacementID))
 			Advertisement.Show (videoPlacementID, new ShowOptions{ resultCallback = HandleAdResult});
+		else
+			failShowCallback ();
     }
 
 	internal void HandleAdResult(ShowResult result) {

@@ -25,6 +25,18 @@ public class KillerTests : Harness
         Assert.Contains("scene: KillerMode1", Play("click Win/Next"));
     }
 
+    // Job 16: a hard hit on a limb with no target is taken without an error and counts nothing.
+    [Fact]
+    public void HardHitOnALimbWithoutATarget()
+    {
+        Start("KillerMode0", "tutorial=1");
+        foreach (var limb in Object.FindObjectsOfType<StickmanBotLimb>())
+            limb.stickmanBot = null;
+        string output = Jump(15, .5f) + Play("wait 8");
+        Assert.DoesNotContain("exception", output);
+        Assert.Contains("text KillerGameCanvas/Targets/Count: 0/2", Screen());
+    }
+
     // Job 16: each jump uses an attempt; with none left and targets standing, the level fails.
     [Fact]
     public void AttemptsRunOutAndTheLevelFails()

@@ -56,14 +56,34 @@ public class RoundTests : Harness
         Assert.Contains("sound: hit", Play("wait 3"));
     }
 
-    // Job 8: a grab held too long breaks.
+    // Job 8: a grab outlasts a landing, and held too long breaks.
     [Fact]
     public void LongGrabBreaks()
     {
         Start("LevelMode0", "tutorial=1");
         Jump(14, 4);
-        Play("wait 12");
+        Play("wait 2");
+        var grabs = StickmanLimbsController.slc.grabLimbs.Where(g => g.grabing).ToList();
+        Assert.NotEmpty(grabs);
+        Assert.All(grabs, g => Assert.True(g.grabConnection));
+        Play("wait 10");
         Assert.Contains("text WorldCanvas/WorldText(Clone): UNGRAB!", Screen());
+    }
+
+    // Job 8: the jump's pose springs, changed for a while as the bad jump does, take their saved break force and come back.
+    [Fact]
+    public void PoseSpringsChangeForAWhile()
+    {
+        Start("LevelMode0", "tutorial=1");
+        Jump(14, 4);
+        var slc = StickmanLimbsController.slc;
+        slc.ModifySpringStateJoints((spring) => { spring.frequency = 0.5f; return spring; }, (spring) => { spring.frequency = 5f; return spring; }, 0.2f);
+        var joint = slc.limbs[4].GetComponent<SpringJoint2D>();
+        Assert.Equal(1000f, joint.breakForce);
+        Assert.Equal(0.5f, joint.frequency);
+        Play("wait 1.2");
+        Assert.Same(joint, slc.limbs[4].GetComponents<SpringJoint2D>().Single());
+        Assert.Equal(5f, joint.frequency);
     }
 
     // Job 11: pause, unpause, a restart with a new stickman and the ball back, and the menu.
@@ -84,6 +104,9 @@ public class RoundTests : Harness
         Assert.False(old);
         Assert.Equal(ballStart, ball.transform.position);
         Assert.Equal(GameState.beforeStart, GameManager.instance.gameState);
+        Jump(14, 4);
+        Play("click Restart", "wait 3");
+        Assert.Equal(ballStart, ball.transform.position);
         string screen = Screen();
         Assert.Contains("button HUD/Controls/Start", screen);
         Assert.Contains("button HUD/Controls/Tricks", screen);
@@ -101,6 +124,10 @@ public class RoundTests : Harness
         Assert.Contains("text GameStateCanvas/Complete/Title: Level complete!", Screen());
         Assert.Equal(2, PlayerPrefs.GetInt("LevelModeLevel0"));
         Assert.Equal(2, PlayerPrefs.GetInt("LevelModeLevel1"));
+        Engine.Start("LevelMode0");
+        bool failed = false;
+        UnityAdsManager.instance.ShowRewardedVideoWithCallback(delegate {}, () => failed = true);
+        Assert.True(failed);
     }
 
     // Job 12: an interstitial after a round, at most every 40 s.

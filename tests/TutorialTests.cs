@@ -3,13 +3,15 @@ using Xunit;
 
 public class TutorialTests : Harness
 {
-    // Job 17: each step's buttons in turn, the jump and the trick; the end saves the tutorial and opens the menu.
+    // Job 17: each step's buttons in turn, the jump (time stays slowed) and the trick; the end saves the tutorial and opens the menu.
     [Fact]
     public void TutorialPassedUnlocksTheMenu()
     {
         Start("menu");
         Play("click Tutorial", "click Outfit", "click Outfit0", "click Tricks", "click Slot0", "click Trick0",
-            "click TricksMenu/Buy", "click Start", "wait 2.8", "tap 14 4", "wait 0.3", "click Slot0", "wait 8");
+            "click TricksMenu/Buy", "click Start", "wait 2.8", "tap 14 4", "wait 1.5");
+        Assert.Equal(0.1f, Time.timeScale, 3);
+        Play("click Slot0", "wait 8");
         Assert.Contains("text Tutorial/End/Hint: Tutorial complete!", Screen());
         Assert.Equal(1, PlayerPrefs.GetInt("tutorial", 0));
         Play("click End/Menu");
