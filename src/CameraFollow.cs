@@ -60,7 +60,7 @@ public class CameraFollow : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
     {
-        currentTarget = StickmanStateMachine.instance.limbs[(int)StickmanLimbsController.LIMBS["ROOT_SPINE"]].transform;
+        currentTarget = StickmanStateMachine.instance.limbs[StickmanLimbsController.LIMBS["ROOT_SPINE"]].transform;
 
         if (currentTarget != null)
         {

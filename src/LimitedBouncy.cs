@@ -32,7 +32,7 @@ public class LimitedBouncy : MonoBehaviour {
             lastTouchTime = Time.time;
             if(currentTouchs > 0) {
                 // With a limit of 5 and 4 touches left, t = 1 - 4/5 = 0.2.
-                spriteRend.color = Color.Lerp(startColor, endColor, 1 - ((float)currentTouchs / (float)touchesLimit));
+                spriteRend.color = Color.Lerp(startColor, endColor, 1 - ((float)currentTouchs / touchesLimit));
             } else {
                 killingActivated = true;
                 spriteRend.color = endColor;

@@ -87,7 +87,7 @@ public class StickmanStateMachine : MonoBehaviour {
 
 	public void CopyStickmanToPhysicsModel(Vector2 _velocity) {
 		Destroy(skeletRoot.gameObject);
-		Transform mT = (Transform)Instantiate(physicsModel, transform.position, transform.rotation);
+		Transform mT = Instantiate(physicsModel, transform.position, transform.rotation);
 		mT.SetParent(transform);
 
 		StickmanLimbsController mS = mT.GetComponent<StickmanLimbsController>();
@@ -96,7 +96,7 @@ public class StickmanStateMachine : MonoBehaviour {
 		mS.CopyLimbsPositions(limbs);
 		mS.SetLimbsPhysicsMode(RigidbodyType2D.Dynamic);
 		mS.AddVelocityToLimbs(StickmanLauncher.instance.launchDirection * StickmanLauncher.instance.forcePercent * jumpForce);
-		Camera.main.GetComponent<CameraFollow>().currentTarget = mS.limbs[(short)(StickmanLimbsController.GetLimb("ROOT_SPINE"))].transform;
+		Camera.main.GetComponent<CameraFollow>().currentTarget = mS.limbs[StickmanLimbsController.GetLimb("ROOT_SPINE")].transform;
 
 		if(GameManager.OnJump != null) {
 			GameManager.OnJump();
@@ -106,7 +106,7 @@ public class StickmanStateMachine : MonoBehaviour {
 	public void SetupStartTricks() {
 		var s = StickmanLimbsController.slc;
 		s.ActivateSpringState("Stretch", true);
-		s.limbs[(short)StickmanLimbsController.GetLimb("ROOT_SPINE")].AddTorque(-200f);
+		s.limbs[StickmanLimbsController.GetLimb("ROOT_SPINE")].AddTorque(-200f);
 	}
 
 	IEnumerator run(System.Action command, float delay) {
