@@ -448,8 +448,8 @@ public class CanvasManager : MonoBehaviour {
 		GameManager.instance.RestartLevel();
 	}
 
-	public void HideControlls(bool hide) {
-		controllsRoot.SetActive(hide);
+	public void HideControlls(bool show) {
+		controllsRoot.SetActive(show);
 	}
 
 	public void ShowGameEndScreen() {

@@ -79,18 +79,18 @@ public class StickmanSandboxCounter : MonoBehaviour
         if (rootSpine)
         {
             float currentRotationDelta = Quaternion.Angle(rootSpine.rotation, lastRotation);
-            float a = lastRotation.eulerAngles.z;
-            float b = rootSpine.rotation.eulerAngles.z;
+            float lastAngle = lastRotation.eulerAngles.z;
+            float currentAngle = rootSpine.rotation.eulerAngles.z;
             int direction = 0;
             // if difference is less then 180 degree then simple comparison
-            if (Mathf.Abs(b - a) < 180)
+            if (Mathf.Abs(currentAngle - lastAngle) < 180)
             {
-                direction = (b > a) ? -1 : 1;
+                direction = (currentAngle > lastAngle) ? -1 : 1;
             }
             else
             {
                 // if difference is greater then 180 degree then inverse comparison
-                direction = (b < a) ? -1 : 1;
+                direction = (currentAngle < lastAngle) ? -1 : 1;
             }
             flipCounter += currentRotationDelta * direction;
             lastRotation = rootSpine.rotation;

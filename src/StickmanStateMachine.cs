@@ -54,10 +54,10 @@ public class StickmanStateMachine : MonoBehaviour {
 			SetLimbsPhysicsMode(RigidbodyType2D.Dynamic);
 			CopyStickmanToPhysicsModel(velocity);
 
-			var s = StickmanLimbsController.slc;
-			if(s.isInAir) {
-				s.ActivateSpringState("Stretch", false);
-				s.ModifySpringStateJoints((spring) => { spring.frequency = 0.5f; return spring; }, (spring) => { spring.frequency = 5f; return spring; }, 5f);
+			var slc = StickmanLimbsController.slc;
+			if(slc.isInAir) {
+				slc.ActivateSpringState("Stretch", false);
+				slc.ModifySpringStateJoints((spring) => { spring.frequency = 0.5f; return spring; }, (spring) => { spring.frequency = 5f; return spring; }, 5f);
 			}
 		}
 	}
@@ -87,16 +87,16 @@ public class StickmanStateMachine : MonoBehaviour {
 
 	public void CopyStickmanToPhysicsModel(Vector2 _velocity) {
 		Destroy(skeletRoot.gameObject);
-		Transform mT = Instantiate(physicsModel, transform.position, transform.rotation);
-		mT.SetParent(transform);
+		Transform model = Instantiate(physicsModel, transform.position, transform.rotation);
+		model.SetParent(transform);
 
-		StickmanLimbsController mS = mT.GetComponent<StickmanLimbsController>();
-		outfit.target = mT.GetComponent<OutfitTarget>();
+		StickmanLimbsController modelController = model.GetComponent<StickmanLimbsController>();
+		outfit.target = model.GetComponent<OutfitTarget>();
 		outfit.EquipOutfit(outfit.outfits[outfit.currentOutfitID].kitName);
-		mS.CopyLimbsPositions(limbs);
-		mS.SetLimbsPhysicsMode(RigidbodyType2D.Dynamic);
-		mS.AddVelocityToLimbs(StickmanLauncher.instance.launchDirection * StickmanLauncher.instance.forcePercent * jumpForce);
-		Camera.main.GetComponent<CameraFollow>().currentTarget = mS.limbs[StickmanLimbsController.GetLimb("ROOT_SPINE")].transform;
+		modelController.CopyLimbsPositions(limbs);
+		modelController.SetLimbsPhysicsMode(RigidbodyType2D.Dynamic);
+		modelController.AddVelocityToLimbs(StickmanLauncher.instance.launchDirection * StickmanLauncher.instance.forcePercent * jumpForce);
+		Camera.main.GetComponent<CameraFollow>().currentTarget = modelController.limbs[StickmanLimbsController.GetLimb("ROOT_SPINE")].transform;
 
 		if(GameManager.OnJump != null) {
 			GameManager.OnJump();
@@ -104,9 +104,9 @@ public class StickmanStateMachine : MonoBehaviour {
 	}
 
 	public void SetupStartTricks() {
-		var s = StickmanLimbsController.slc;
-		s.ActivateSpringState("Stretch", true);
-		s.limbs[StickmanLimbsController.GetLimb("ROOT_SPINE")].AddTorque(-200f);
+		var slc = StickmanLimbsController.slc;
+		slc.ActivateSpringState("Stretch", true);
+		slc.limbs[StickmanLimbsController.GetLimb("ROOT_SPINE")].AddTorque(-200f);
 	}
 
 	IEnumerator run(System.Action command, float delay) {
