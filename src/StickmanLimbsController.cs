@@ -377,7 +377,7 @@ public class StickmanLimbsController : MonoBehaviour
     {
         if (WorldCanvas.instance)
         {
-            Transform text = Instantiate(Resources.Load<Transform>("Prefabs/WorldText"), limbs[1].transform.position + Vector3.up * 5f, Quaternion.identity);
+            Transform text = Instantiate(Resources.Load<Transform>("Prefabs/WorldText"), limbs[GetLimb("ROOT_SPINE")].transform.position + Vector3.up * 5f, Quaternion.identity);
             text.SetParent(WorldCanvas.instance.transform);
             text.GetComponent<UnityEngine.UI.Text>().text = "UNGRAB!";
             text.GetComponent<UnityEngine.UI.Text>().color = Color.red;

@@ -4,9 +4,9 @@ using Xunit;
 
 public class ShopTests : Harness
 {
-    static string OutfitSprite(OutfitTarget target) { return target.GetLimb((short)3).GetComponent<SpriteRenderer>().sprite.name; }
+    static string OutfitSprite(OutfitTarget target) { return target.GetLimb(OutfitTarget.GetLimb("HEAD")).GetComponent<SpriteRenderer>().sprite.name; }
 
-    // Job 9: a trick bought into a slot is paid, shown in the slot and kept in the next scene.
+    // A trick bought into a slot is paid, shown in the slot and kept in the next scene.
     [Fact]
     public void TrickIsBoughtIntoASlotAndKept()
     {
@@ -23,7 +23,7 @@ public class ShopTests : Harness
         Assert.DoesNotContain("Tricks/Notification", Screen());
     }
 
-    // Job 9, the slot rules: no slot chosen, a taken slot, a cleared slot, too few coins, equipping an owned trick.
+    // The slot rules: no slot chosen, a taken slot, a cleared slot, too few coins, equipping an owned trick.
     [Fact]
     public void TrickShopSlotRules()
     {
@@ -43,7 +43,7 @@ public class ShopTests : Harness
         Assert.Equal(150, Economy.instance.money);
     }
 
-    // Job 10: an outfit bought with coins is worn before and after the jump, and kept; too few coins buy nothing.
+    // An outfit bought with coins is worn before and after the jump, and kept; too few coins buy nothing.
     [Fact]
     public void OutfitIsBoughtAndWorn()
     {
