@@ -3,7 +3,7 @@ using Xunit;
 
 public class KillerTests : Harness
 {
-    // Job 16: a hit bot darkens and bleeds, a killed one counts; all killed wins, pays and unlocks the next level.
+    // A hit bot darkens and bleeds, a killed one counts; all killed wins, pays and unlocks the next level.
     [Fact]
     public void AllTargetsKilledWinsTheLevel()
     {
@@ -25,7 +25,7 @@ public class KillerTests : Harness
         Assert.Contains("scene: KillerMode1", Play("click Win/Next"));
     }
 
-    // Job 16: a hard hit on a limb with no target is taken without an error and counts nothing.
+    // A hard hit on a limb with no target is taken without an error and counts nothing.
     [Fact]
     public void HardHitOnALimbWithoutATarget()
     {
@@ -37,7 +37,7 @@ public class KillerTests : Harness
         Assert.Contains("text KillerGameCanvas/Targets/Count: 0/2", Screen());
     }
 
-    // Job 16: each jump uses an attempt; with none left and targets standing, the level fails.
+    // Each jump uses an attempt; with none left and targets standing, the level fails.
     [Fact]
     public void AttemptsRunOutAndTheLevelFails()
     {

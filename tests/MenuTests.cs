@@ -4,7 +4,7 @@ using Xunit;
 
 public class MenuTests : Harness
 {
-    // Job 1: on a first run only the tutorial can be played, and its button animates.
+    // On a first run only the tutorial can be played, and its button animates.
     [Fact]
     public void FirstRunOffersOnlyTheTutorial()
     {
@@ -17,7 +17,7 @@ public class MenuTests : Harness
         Assert.Contains("scene: Tutorial", Play("click Tutorial"));
     }
 
-    // Job 2: the music starts once and goes on across scenes; Mute silences it, swaps the icon and is kept.
+    // The music starts once and goes on across scenes; Mute silences it, swaps the icon and is kept.
     [Fact]
     public void MusicPlaysAcrossScenesAndMuteIsRemembered()
     {
@@ -35,7 +35,6 @@ public class MenuTests : Harness
         Assert.Contains("image Canvas/MainMenu/Mute: music-on", Screen());
     }
 
-    // Job 3
     [Fact]
     public void RateOpensTheStorePage()
     {
@@ -43,7 +42,7 @@ public class MenuTests : Harness
         Assert.Contains("open: market://details?id=" + Application.identifier, Play("click Rate"));
     }
 
-    // Job 4: locked, unlocked and passed levels from saved progress; a locked level does nothing; Back closes.
+    // Locked, unlocked and passed levels from saved progress; a locked level does nothing; Back closes.
     [Fact]
     public void LevelMenuShowsProgressAndLoadsOpenLevels()
     {
@@ -59,7 +58,7 @@ public class MenuTests : Harness
         Assert.Contains("scene: LevelMode0", Play("click LevelModeMenu/Level0"));
     }
 
-    // Job 5: a locked sandbox level is bought after a confirmation; with too few coins nothing happens.
+    // A locked sandbox level is bought after a confirmation; with too few coins nothing happens.
     [Fact]
     public void SandboxLevelIsBoughtWithCoins()
     {
@@ -74,7 +73,7 @@ public class MenuTests : Harness
         Assert.Contains("scene: SandboxMode1", Play("click SandboxModeMenu/Level1"));
     }
 
-    // Job 6: the level rewards are stored for the killer scenes.
+    // The level rewards are stored for the killer scenes.
     [Fact]
     public void KillerMenuStoresRewardsAndLoadsLevels()
     {

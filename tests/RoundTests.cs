@@ -7,7 +7,7 @@ public class RoundTests : Harness
 {
     static Rigidbody2D RootSpine { get { return StickmanLimbsController.slc.GetLimb((short)StickmanLimbsController.Limbs.ROOT_SPINE); } }
 
-    // Job 7: the run to the launcher slows time; a tap launches the ragdoll, which the camera follows and zooms on.
+    // The run to the launcher slows time; a tap launches the ragdoll, which the camera follows and zooms on.
     [Fact]
     public void TapAtTheLauncherJumpsAsARagdoll()
     {
@@ -25,7 +25,7 @@ public class RoundTests : Harness
         Assert.True(Camera.main.orthographicSize > 8f);
     }
 
-    // Job 7, no tap: the stickman runs past the launcher and makes the bad jump.
+    // No tap: the stickman runs past the launcher and makes the bad jump.
     [Fact]
     public void NoTapMakesTheBadJump()
     {
@@ -35,7 +35,7 @@ public class RoundTests : Harness
         Assert.Equal(StickmanState.physicsed, StickmanStateMachine.instance.state);
     }
 
-    // Job 8: the roll turns the ragdoll, an inventory trick changes its pose, a hand grabs and sets off the wheel.
+    // The roll turns the ragdoll, an inventory trick changes its pose, a hand grabs and sets off the wheel.
     [Fact]
     public void InTheAirRollTrickAndGrab()
     {
@@ -56,7 +56,7 @@ public class RoundTests : Harness
         Assert.Contains("sound: hit", Play("wait 3"));
     }
 
-    // Job 8: a grab outlasts a landing, and held too long breaks.
+    // A grab outlasts a landing, and held too long breaks.
     [Fact]
     public void LongGrabBreaks()
     {
@@ -70,7 +70,7 @@ public class RoundTests : Harness
         Assert.Contains("text WorldCanvas/WorldText(Clone): UNGRAB!", Screen());
     }
 
-    // Job 8: the jump's pose springs, changed for a while as the bad jump does, take their saved break force and come back.
+    // The jump's pose springs, changed for a while as the bad jump does, take their saved break force and come back.
     [Fact]
     public void PoseSpringsChangeForAWhile()
     {
@@ -86,7 +86,7 @@ public class RoundTests : Harness
         Assert.Equal(5f, joint.frequency);
     }
 
-    // Job 11: pause, unpause, a restart with a new stickman and the ball back, and the menu.
+    // Pause, unpause, a restart with a new stickman and the ball back, and the menu.
     [Fact]
     public void PauseRestartAndMenu()
     {
@@ -114,7 +114,7 @@ public class RoundTests : Harness
         Assert.Contains("scene: menu", Play("click Menu"));
     }
 
-    // Job 12: the level-pass video passes the level.
+    // The level-pass video passes the level.
     [Fact]
     public void LevelPassVideoPassesTheLevel()
     {
@@ -130,7 +130,7 @@ public class RoundTests : Harness
         Assert.True(failed);
     }
 
-    // Job 12: an interstitial after a round, at most every 40 s.
+    // An interstitial after a round, at most every 40 s.
     [Fact]
     public void InterstitialAfterRoundsAtMostEvery40Seconds()
     {
@@ -144,7 +144,7 @@ public class RoundTests : Harness
         Assert.Contains("log: Interstitial closed", output);
     }
 
-    // Job 13: coming to rest fails the level; the fail screen restarts it.
+    // Coming to rest fails the level; the fail screen restarts it.
     [Fact]
     public void RestFailsTheLevel()
     {
@@ -156,7 +156,7 @@ public class RoundTests : Harness
         Assert.Contains("scene: LevelMode0", Play("click Fail/Restart"));
     }
 
-    // Job 13: a pass saves the level and unlocks the next, which Next loads; the last level has no Next.
+    // A pass saves the level and unlocks the next, which Next loads; the last level has no Next.
     [Fact]
     public void PassUnlocksTheNextLevel()
     {
@@ -170,7 +170,7 @@ public class RoundTests : Harness
         Assert.Equal(0, PlayerPrefs.GetInt("LevelModeLevel2"));
     }
 
-    // Job 13: the kill object fails at once; a bouncy platform wears out; the ball drops after the jump.
+    // The kill object fails at once; a bouncy platform wears out; the ball drops after the jump.
     [Fact]
     public void KillObjectBouncyAndBall()
     {

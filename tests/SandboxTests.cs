@@ -3,7 +3,7 @@ using Xunit;
 
 public class SandboxTests : Harness
 {
-    // Job 14: flips, damage and air time make the score, shown at rest and paid into the coins.
+    // Flips, damage and air time make the score, shown at rest and paid into the coins.
     [Fact]
     public void RoundScoreIsPaidIntoTheCoins()
     {
@@ -26,7 +26,7 @@ public class SandboxTests : Harness
         Assert.Contains("scene: SandboxMode1", Play("click End/Next"));
     }
 
-    // Job 14: a flip scores by the active trick.
+    // A flip scores by the active trick.
     [Fact]
     public void FlipScoresByTheActiveTrick()
     {
@@ -40,7 +40,7 @@ public class SandboxTests : Harness
         Assert.Equal(result.damageScore + Mathf.RoundToInt(result.airTime * 20f) + 130, result.score);
     }
 
-    // Job 15: the challenge shows at Start; met, the next one comes and the reward is paid.
+    // The challenge shows at Start; met, the next one comes and the reward is paid.
     [Fact]
     public void MetChallengeSwitchesAndPays()
     {
@@ -55,7 +55,7 @@ public class SandboxTests : Harness
         Assert.Equal(1, PlayerPrefs.GetInt("currentChallenge"));
     }
 
-    // Job 15: not met, it is shown again; an all-time challenge adds up the rounds, a one-round one doesn't.
+    // Not met, it is shown again; an all-time challenge adds up the rounds, a one-round one doesn't.
     [Fact]
     public void ChallengeCompletionTypes()
     {

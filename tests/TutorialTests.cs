@@ -3,7 +3,7 @@ using Xunit;
 
 public class TutorialTests : Harness
 {
-    // Job 17: each step's buttons in turn, the jump (time stays slowed) and the trick; the end saves the tutorial and opens the menu.
+    // Each step's buttons in turn, the jump (time stays slowed) and the trick; the end saves the tutorial and opens the menu.
     [Fact]
     public void TutorialPassedUnlocksTheMenu()
     {
